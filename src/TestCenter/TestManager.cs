@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+using TestCenter.Utils;
+using TestCenter;
+
+namespace TestCenter
+{
+    public class TestManager : MonoBehaviour
+    {
+        /// <summary>
+        /// 是否重启
+        /// </summary>
+        public static bool restartFlag = false;
+        /// <summary>
+        /// python给的端口
+        /// </summary>
+        public static int portFromePy;
+
+        private IEnumerator Init()
+        {
+            int initTime = SGConfig.WIN_INIT_TIME;
+            if (Application.platform == RuntimePlatform.Android)
+            {
+                // Android never reads the port from the command line.
+                initTime = SGConfig.ANDROID_INIT_TIME;
+            }
+            else
+            {
+                string[] strs = System.Environment.GetCommandLineArgs();
+                if (strs.Length > 1)
+                {
+                    // Index 0 is the executable path. A non-numeric first argument throws, which
+                    // ends the coroutine before any helper is attached.
+                    portFromePy = System.Convert.ToInt32(strs[1]);
+                }
+            }
+
+            // Checked last so that the reload delay overrides both platform delays.
+            if (restartFlag)
+            {
+                initTime = SGConfig.RELOAD_INIT_TINME;
+            }
+
+            yield return new WaitForSeconds(initTime);
+            gameObject.AddComponent<ShowFPS>();
+            gameObject.AddComponent<InterfaceTool>();
+            gameObject.AddComponent<UIAutoTool>();
+            gameObject.AddComponent<TestTool>();
+
+        }
+
+        void Start()
+        {          
+            StartCoroutine(Init());
+        }
+
+        void Update()
+        {
+        }
+
+        void OnGUI()
+        {
+        }
+    }
+}
