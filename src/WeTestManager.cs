@@ -1,7 +1,5 @@
 using UnityEngine;
 using WeTest.U3DAutomation;
-using WeTest.FileSyn;
-using WeTest.U3D;
 
 public class WeTestManager : MonoBehaviour
 {

@@ -1,10 +1,5 @@
-using DG.Tweening;
 using FF.Event;
-using Assets.Src.SG.Controller;
-using Assets.Src.SG.DataStructure;
-using Assets.Src.SG.View;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 /// <summary>
@@ -47,8 +42,7 @@ public class temp : MonoBehaviour
             PointerEventData pointerData = new PointerEventData(EventSystem.current);
             pointerData.pointerDrag = gameObject;
             pointerData.pointerEnter = gameObject;
-            // This sets scrollDelta, not delta, so handlers that read delta see zero movement.
-            pointerData.scrollDelta = new Vector2(30, 0);
+            pointerData.delta = new Vector2(30, 0);
             ExecuteEvents.Execute(gameObject, pointerData, ExecuteEvents.dragHandler);
         }
         if (GUI.Button(new Rect(0, Screen.height / 3 + 30 * 9 - 25, 50, 30), "stop"))

@@ -13,7 +13,6 @@ using Assets.Src.SG.M.MPackages.Domain;
 using Assets.Src.SG.M.MEquip;
 using Assets.Src.SG.Server.Enum;
 using Assets.Src.SG.Server.Service;
-using Assets.Src.SG.Old.FireBase;
 using FF.Unity;
 using FF.Worker;
 using Assets.Src.SG.Server.DTO;
@@ -24,8 +23,6 @@ using Hotfix_Lib.SG.M.MBattleField;
 using Hotfix_Lib.SG.M.MBattle.Framework;
 using System.Reflection;    
 using System.Text;
-using Assets.Src.SG.Net;
-using Assets.Src.SG.Server.Enum.WarReport;
 using Assets.Src.SG.M.MCommon;
 using Assets.Src.SG.M.MGrow;
 using TestCenter.InterfaceAuto;
@@ -431,7 +428,7 @@ namespace TestCenter.Services
         #region 工具方法
         public static IEnumerator TestWebIsWorking()
         {
-            var url = "http://203.0.113.10/interface/check";
+            var url = "http://" + LogService.webTarget + "/interface/check";
 
             var www = new WWW(url);
 
@@ -767,7 +764,7 @@ namespace TestCenter.Services
         {
             var wwwForm = new WWWForm();
             wwwForm.AddField("data", log);
-            new WWW("http://203.0.113.10:8080/BattleData", wwwForm);
+            new WWW("http://" + webTarget + ":8080/BattleData", wwwForm);
         }
         
 

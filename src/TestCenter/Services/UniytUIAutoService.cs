@@ -9,7 +9,7 @@ using TestCenter.UIAuto;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Assets.Src.SG;
-using Assets.Src.SG.System.ServerService;
+using static Assets.Src.SG.System.ServerService;
 
 
 namespace TestCenter.Services
@@ -435,7 +435,9 @@ namespace TestCenter.Services
 
         public void StopAutoServer()
         {
-            
+            listener.Stop();
+            runningFlag = false;
+            testPort = 0;
         }
 
         #endregion

@@ -1,14 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TestCenter.Configs;
-using Assets.Src.SG.URPCProto;
 using Assets.Src.SG.System;
 using TestCenter.Services;
 using TestCenter.InterfaceAuto;
-using TestCenter.Services.Dynamic;
 using System;
-using TestCenter.SG.Case;
 
 namespace TestCenter.Utils
 {
@@ -368,11 +364,9 @@ namespace TestCenter.Utils
                     // case the user gets a message and nothing is queued.
                     try
                     {
-                        // i has already been advanced for this row, so i - 1 is the slot right
-                        // after the item. The third row shows 3 and i is now 4, so the copy goes
-                        // in at index 3, behind the item at index 2. Rows hidden by the filter are
-                        // not counted in i.
-                        MissionCenter<TRequest>.AddMission(new Int_T_Mission<TRequest>(TestService.Request.Insert, i - 1, item.Clone() as TRequest));
+                        // The copy goes in right behind the item's own place in the list; rows
+                        // hidden by the filter are counted there too.
+                        MissionCenter<TRequest>.AddMission(new Int_T_Mission<TRequest>(TestService.Request.Insert, TestService.Request.getAll().IndexOf(item) + 1, item.Clone() as TRequest));
                     }
                     catch (System.Runtime.Serialization.SerializationException e)
                     {

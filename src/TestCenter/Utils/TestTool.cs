@@ -4,7 +4,6 @@ using TestCenter.Services;
 using TestCenter.Utils;
 using Assets.Src.SG.System;
 using System;
-using DG.Tweening;
 
 namespace TestCenter.Utils {
     /// <summary>
@@ -170,7 +169,7 @@ namespace TestCenter.Utils {
                     WWWForm form = new WWWForm();
                     form.AddField("error_log", TestCenter.Services.LogData.errorLog);
                     form.AddField("error_trace", TestCenter.Services.LogData.errorTrace);
-                    string url = "http://toolkit.example:5000/toolkit/submit_error";
+                    string url = "http://" + webTarget + ":5000/toolkit/submit_error";
                     WWW www = new WWW(url, form);
                 }
             }
