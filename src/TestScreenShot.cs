@@ -29,9 +29,8 @@ public class TestScreenShot : MonoBehaviour {
                 {
                     rect.GetWorldCorners(vs);
                 }
-                // Corners 0 and 2 are bottom-left and top-right; the rect uses the top-right
-                // position as its width and height.
-                Rect backgroundRect = new Rect(vs[0].x, vs[0].y, vs[2].x, vs[2].y);
+                // Corners 0 and 2 are bottom-left and top-right; their difference is the size.
+                Rect backgroundRect = new Rect(vs[0].x, vs[0].y, vs[2].x - vs[0].x, vs[2].y - vs[0].y);
 
                 // RGB24 without mipmaps; the size is truncated to whole pixels.
                 var tex = new Texture2D((int)backgroundRect.width, (int)backgroundRect.height, TextureFormat.RGB24, false);

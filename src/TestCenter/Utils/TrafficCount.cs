@@ -55,9 +55,9 @@ namespace TestCenter.Utils {
         static Handler<ServerService, Response> eci;
         public static void StopRecord() {
             Flag = false;
-            // Removes every handler on both events, not just the two added by StartRecord.
-            EventHelper.Ins.Get<SystemEventGroup>().onRequest.RemoveAllHandlers();
-            EventHelper.Ins.Get<SystemEventGroup>().onResponse.RemoveAllHandlers();
+            // Removes only the two handlers added by StartRecord.
+            EventHelper.Ins.Get<SystemEventGroup>().onRequest.RemoveHandler(ech);
+            EventHelper.Ins.Get<SystemEventGroup>().onResponse.RemoveHandler(eci);
         }
 
         public static void WriteToFile(string filePath) {

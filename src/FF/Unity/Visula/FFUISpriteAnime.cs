@@ -253,9 +253,8 @@ namespace FF.Unity.Visula {
                         ++count;
                     }
                     if (count >= updateAnimePreFrame) {
-                        // The next frame restarts at this same animation, so it may be updated
-                        // again.
-                        lastIndex = i;
+                        // The next frame resumes after this animation.
+                        lastIndex = i + 1;
                         return;
                     }
                 }
