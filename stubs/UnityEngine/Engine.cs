@@ -38,7 +38,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in roots.ToArray()) Object.DestroyObject(go);
+            // OnDisable may create objects while the scene is torn down (UnityUpdater.Ins): destroy those too.
+            for (int round = 0; round < 10 && roots.Count > 0; round++)
+                foreach (GameObject go in roots.ToArray()) Object.DestroyObject(go);
             roots.Clear();
             coroutines.Clear();
             queuedClicks.Clear();
