@@ -98,6 +98,9 @@ public static class Program {
         if (image && image.sprite) {
             sb.Append(string.Format(" sprite={0}[{1}x{2}]", image.sprite.name, image.sprite.rect.width, image.sprite.rect.height));
         }
+        if (image) {
+            sb.Append(" size=" + obj.GetRectTrans().sizeDelta);
+        }
         sb.Append("\n");
         for (int i = 0; i < obj.transform.childCount; i++) {
             GameObject child = obj.transform.GetChild(i).gameObject;
