@@ -146,7 +146,7 @@ public class AutomationTests {
         var after = Numbers(Rpc("GetPackageInfo").extraInfo);
         foreach (string id in new[] { "1010000001", "1010000002", "1010000003" }) {
             Assert.NotEqual("0", before[id]);
-            Assert.True(!after.ContainsKey(id) || after[id] == "0", id + " left in the package");
+            Assert.False(after.ContainsKey(id), id + " left in the package");
         }
         foreach (string id in new[] { "1020000001", "1030000001", "1070000001", "1070000002" }) {
             Assert.Equal(before[id], after[id]);

@@ -6,7 +6,7 @@ using Assets.Src.SG.Server.DTO;
 namespace Assets.Src.SG.M.MPackages
 {
     /// <summary>
-    /// 背包物品，来自服务器回复的PlayerDTO中kind为背包页名的物品
+    /// 背包物品，来自服务器回复的PlayerDTO中kind为背包页名、数量大于0的物品
     /// </summary>
     public class PackagesService
     {
@@ -24,7 +24,7 @@ namespace Assets.Src.SG.M.MPackages
             }
             foreach (var item in dto.items)
             {
-                if (item.kind == null || !Enum.IsDefined(typeof(GoodsSpaceType), item.kind))
+                if (item.kind == null || !Enum.IsDefined(typeof(GoodsSpaceType), item.kind) || item.number <= 0)
                 {
                     continue;
                 }
