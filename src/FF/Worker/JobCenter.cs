@@ -23,9 +23,9 @@ namespace FF.Worker {
 
         public Yieldable RunJob(IEnumerator<Yieldable> body) {
             Job job = new Job { body = body };
-            if (jobs.Count == 0) {
-                UnityUpdater.Ins.AddOnUpdate(Update);
-            }
+            // 场景重置会换掉更新器: 每次都登记到当前的更新器上(先撤后加, 不重复), 等待中的任务也随之继续
+            UnityUpdater.Ins.RemoveOnUpdate(Update);
+            UnityUpdater.Ins.AddOnUpdate(Update);
             jobs.Add(job);
             return job;
         }
