@@ -41,6 +41,7 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToArray()) Object.DestroyObject(go);
             roots.Clear();
             coroutines.Clear();
+            windows.Clear();
             queuedClicks.Clear();
             queuedTexts.Clear();
             passClicks.Clear();
@@ -95,6 +96,12 @@ namespace UnityEngine
             queuedClicks.Clear();
             queuedTexts.Clear();
             SendToAll("OnGUI");
+            foreach (Action window in windows.ToArray())
+            {
+                try { window(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+            windows.Clear();
             lastScreen = drawing;
             foreach (string label in passClicks) Console.WriteLine("(no button: " + label + ")");
             foreach (int n in passTexts.Keys) Console.WriteLine("(no text field " + n + ")");
@@ -106,6 +113,9 @@ namespace UnityEngine
         }
 
         // ---- GUI pass support (used by GUI/GUILayout) ----
+        static readonly List<Action> windows = new List<Action>();
+        internal static void Window(Action draw) => windows.Add(draw);
+
         internal static void Record(string kind, string text) => drawing.Add(new GuiControl(kind, text ?? ""));
 
         internal static bool Button(string label)

@@ -51,8 +51,9 @@ namespace UnityEngine
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
         {
-            Engine.Record("Window", text);
-            func(id);
+            // As in Unity, the window's function runs after every OnGUI of the pass, so a rect
+            // that it sets (e.g. full screen) is not overwritten by what this returns.
+            Engine.Window(() => { Engine.Record("Window", text); func(id); });
             return clientRect;
         }
     }
