@@ -18,7 +18,7 @@ namespace Assets.Src.SG.M.MGrow
         public void TrackBattlePort(BattlePort port, object request, object response, bool failed)
         {
             Debug.Log(string.Format("TrackBattlePort protocol={0},UUReq={1},params=[{2}]",
-                port.Param.Protocol, port.Param.UUReq, string.Join(",", port.Param.Params)));
+                port.Param.Protocol, port.Param.UUReq, port.Param.Params.ToString(",")));
         }
     }
 }
