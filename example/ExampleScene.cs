@@ -13,6 +13,8 @@ using UnityEngine.UI;
 /// </summary>
 public static class ExampleScene {
     public static void Build(IServerConnection server) {
+        // The game scene that SceneManager.LoadScene(0) loads again, on the same server.
+        Engine.RegisterScene(() => Build(server));
         GameObject canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
         CanvasScaler scaler = canvas.AddComponent<CanvasScaler>();

@@ -36,7 +36,13 @@ public static class Program {
         string rest = words.Length > 1 ? words[1] : string.Empty;
         switch (words[0]) {
             case "click":
-                Engine.Click(rest);
+                int space = rest.LastIndexOf(' ');
+                int n;
+                if (space > 0 && int.TryParse(rest.Substring(space + 1), out n)) {
+                    Engine.Click(rest.Substring(0, space), n);
+                } else {
+                    Engine.Click(rest);
+                }
                 break;
             case "type":
                 string[] typed = rest.Split(' ', 2);
@@ -58,7 +64,7 @@ public static class Program {
             case "":
                 break;
             default:
-                Console.WriteLine("commands: click LABEL | type N TEXT | drag OBJECT [TARGET] | mouse down|up | screen | quit");
+                Console.WriteLine("commands: click LABEL [N] | type N TEXT | drag OBJECT [TARGET] | mouse down|up | screen | quit");
                 break;
         }
     }

@@ -12,6 +12,7 @@ using FF.Event;
 using FF.IOC.Injection;
 using Hotfix_Lib.SG.M.MBattleField;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// 游戏入口：创建并注册各服务，连上服务器并登录。玩家数据只来自服务器的回复
@@ -65,14 +66,12 @@ public class SGGame
     }
 
     /// <summary>
-    /// 回到登录页：丢掉玩家数据，重新登录取回
+    /// 回到登录页：重新加载游戏场景，场景启动游戏并重新登录
     /// </summary>
     public void Restart()
     {
         Debug.Log("返回登录页");
-        Load(null);
-        PlaceServiceFactory.Ins.placeService.Load(null);
-        Login();
+        SceneManager.LoadScene(0);
     }
 
     private void Login()

@@ -173,9 +173,5 @@ public class AutomationTests {
             Directory.Delete(dir, true);
         }
 
-        Assert.Equal(100, Rpc("Restart").resultCode);
-        Assert.True(Game.Logged("返回登录页") && Game.Logged("登录成功"));
-        Assert.Equal(gold + 700, Number(Rpc("GetResInfo").extraInfo, "GOLD"));
-        TestManager.restartFlag = false;
     }
 }

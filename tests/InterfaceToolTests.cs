@@ -121,14 +121,14 @@ public class InterfaceToolTests {
         Assert.Equal("改过的描述", list[0].des);
         Assert.Equal(424243, list[1].protocol);
 
-        // Two clicks in one pass hit the first two rows: the first row moves down and the last
+        // Clicks on the first and the second row in one pass: the first row moves down and the last
         // stays; then the top row stays and the second moves up.
         Engine.Click("下移");
-        Engine.Click("下移");
+        Engine.Click("下移", 2);
         Game.Frames(2);
         Assert.Equal(new[] { "乙", "改过的描述" }, list.Select(r => r.des));
         Engine.Click("上移");
-        Engine.Click("上移");
+        Engine.Click("上移", 2);
         Game.Frames(2);
         Assert.Equal(new[] { "改过的描述", "乙" }, list.Select(r => r.des));
         Game.Click("复制");

@@ -21,17 +21,21 @@ public class StartTests {
     }
 
     [Fact]
-    public void AfterARestartTheReloadTimeReplacesThePlatformTime() {
-        Game.Start(attachTools: false);
-        Engine.Reset();
-        TestManager.restartFlag = true;
-        Application.platform = RuntimePlatform.Android;
-        GameObject center = new GameObject("TestCenter");
-        center.AddComponent<TestManager>();
-        Engine.Step();
-        Engine.Step(SGConfig.RELOAD_INIT_TINME + 0.1f);
+    public void TheRpcRestartReloadsTheSceneAndTheToolsComeBackAfterTheReloadTime() {
+        Game.Start();
+        Assert.Equal(100, Game.Rpc("{\"taskId\":\"1\",\"action\":\"AddRes\",\"protocol\":\"1104000002\",\"paramList\":\"77\"}").resultCode);
+        string resources = Game.Rpc("{\"taskId\":\"2\",\"action\":\"GetResInfo\"}").extraInfo;
+        Assert.Equal("Finish Restart", Game.Rpc("{\"taskId\":\"3\",\"action\":\"Restart\"}").msg);
+        Assert.True(Game.Logged("返回登录页") && Game.Logged("登录成功"));
+        GameObject center = GameObject.Find("TestCenter");
+        Assert.Null(center.GetComponent<UIAutoTool>());
+        Assert.False(Game.Shows("Button", "测试工具"));
+        Engine.Step(SGConfig.RELOAD_INIT_TINME - 1);
+        Assert.Null(center.GetComponent<UIAutoTool>());
+        Engine.Step(1.1f);
         Game.Frames();
-        Assert.NotNull(center.GetComponent<UIAutoTool>());
+        Assert.True(Game.Shows("Button", "测试工具"));
+        Assert.Equal(resources, Game.Rpc("{\"taskId\":\"4\",\"action\":\"GetResInfo\"}").extraInfo);
         TestManager.restartFlag = false;
     }
 }

@@ -16,13 +16,16 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
-        static readonly List<string> queuedClicks = new List<string>();
+        static readonly List<(string, int)> queuedClicks = new List<(string, int)>();
         static readonly Dictionary<int, string> queuedTexts = new Dictionary<int, string>();
-        static List<string> passClicks = new List<string>();
+        static List<(string, int)> passClicks = new List<(string, int)>();
+        static readonly Dictionary<string, int> drawnButtons = new Dictionary<string, int>();
         static Dictionary<int, string> passTexts = new Dictionary<int, string>();
         static List<GuiControl> drawing = new List<GuiControl>(), lastScreen = new List<GuiControl>();
         static int textIndex;
         static bool mouseBefore;
+        static Action sceneBuild;
+        static bool sceneLoading;
 
         public static bool MouseDown;
         public static int TouchCount;
@@ -30,19 +33,31 @@ namespace UnityEngine
         public static IReadOnlyList<GuiControl> Screen => lastScreen;
         public static IEnumerable<GameObject> Roots => roots.ToArray();
 
-        /// <summary>Makes the first button drawn with this label in the next GUI pass return true, once.</summary>
-        public static void Click(string label) => queuedClicks.Add(label);
+        /// <summary>Makes the n-th button (from 1) drawn with this label in the next GUI pass return true, once.</summary>
+        public static void Click(string label, int n = 1) => queuedClicks.Add((label, n));
 
         /// <summary>Replaces the text of the index-th text field/area (0-based) of the next GUI pass.</summary>
         public static void Type(int index, string text) => queuedTexts[index] = text;
 
-        public static void Reset()
+        /// <summary>The scene build that SceneManager.LoadScene runs again.</summary>
+        public static void RegisterScene(Action build) => sceneBuild = build;
+
+        internal static void LoadScene() => sceneLoading = true;
+
+        static void DestroyScene()
         {
             // OnDisable may create objects while the scene is torn down (UnityUpdater.Ins): destroy those too.
             for (int round = 0; round < 10 && roots.Count > 0; round++)
                 foreach (GameObject go in roots.ToArray()) Object.DestroyObject(go);
             roots.Clear();
             coroutines.Clear();
+        }
+
+        public static void Reset()
+        {
+            DestroyScene();
+            sceneBuild = null;
+            sceneLoading = false;
             windows.Clear();
             queuedClicks.Clear();
             queuedTexts.Clear();
@@ -61,6 +76,12 @@ namespace UnityEngine
         /// <summary>One frame: Start, Update, due coroutines, one GUI pass, end-of-frame coroutines.</summary>
         public static void Step(float deltaTime = 1f / 30)
         {
+            if (sceneLoading)
+            {
+                sceneLoading = false;
+                DestroyScene();
+                sceneBuild?.Invoke();
+            }
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
@@ -93,7 +114,8 @@ namespace UnityEngine
 
             drawing = new List<GuiControl>();
             textIndex = 0;
-            passClicks = new List<string>(queuedClicks);
+            passClicks = new List<(string, int)>(queuedClicks);
+            drawnButtons.Clear();
             passTexts = new Dictionary<int, string>(queuedTexts);
             queuedClicks.Clear();
             queuedTexts.Clear();
@@ -105,7 +127,7 @@ namespace UnityEngine
             }
             windows.Clear();
             lastScreen = drawing;
-            foreach (string label in passClicks) Console.WriteLine("(no button: " + label + ")");
+            foreach ((string label, int n) in passClicks) Console.WriteLine("(no button: " + label + " " + n + ")");
             foreach (int n in passTexts.Keys) Console.WriteLine("(no text field " + n + ")");
             passClicks.Clear();
             passTexts.Clear();
@@ -123,7 +145,8 @@ namespace UnityEngine
         internal static bool Button(string label)
         {
             Record("Button", label);
-            int i = passClicks.IndexOf(label);
+            drawnButtons[label] = drawnButtons.TryGetValue(label, out int drawn) ? drawn + 1 : 1;
+            int i = passClicks.IndexOf((label, drawnButtons[label]));
             if (i < 0) return false;
             passClicks.RemoveAt(i);
             return true;

@@ -340,3 +340,12 @@ namespace UnityEngine
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => new Vector2(worldPoint.x, worldPoint.y);
     }
 }
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        /// <summary>As in Unity, the load happens at the start of the next frame: the scene is destroyed and its registered build runs again.</summary>
+        public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene();
+    }
+}
