@@ -101,6 +101,16 @@ public class SceneTests {
         int wraps = shown.Where((name, i) => i > 0 && name == "frame0").Count();
         Assert.True(wraps >= 2);
         Assert.Equal(wraps, anime.TotalRound - rounds);
+
+        // A finished one-shot animation plays its round again.
+        anime.Loop = false;
+        for (int i = 0; i < 40 && anime.Playing; i++) {
+            Game.Frames();
+        }
+        Assert.False(anime.Playing);
+        anime.Play();
+        Game.Frames(2);
+        Assert.True(anime.Playing);
     }
 
     [Fact]

@@ -93,6 +93,10 @@ namespace FF.Unity.Visula {
                 // Playback time is measured from here, so the first update adds only time passed
                 // since Play.
                 mLastTime = Time.time;
+                // A finished non-looping round rests at schedule 1; playing again starts a new round.
+                if (mTotalRound > 0 && schedule >= 1) {
+                    schedule = 0;
+                }
                 mTotalRound = 0;
                 mOnPlay.Trigger(this);
             }
