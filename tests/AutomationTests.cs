@@ -133,6 +133,21 @@ public class AutomationTests {
     }
 
     [Fact]
+    public async System.Threading.Tasks.Task FailingRequestsAreAnsweredAndAnotherTasksAnswerIsPassedOver() {
+        Game.Start();
+        UniytUIAutoService.Ins.AddRPCResponse(new RequestData { taskId = "stale" }, ResultCode.SUCCESS);
+        string taskId = UniytUIAutoService.Ins.AddRPCRequest(JsonUtility.ToJson(new RequestData { taskId = "bad", action = "InterfaceCall", protocol = "100901", paramList = "float_1" }));
+        var answer = System.Threading.Tasks.Task.Run(() => UniytUIAutoService.Ins.GetRPCResponse(taskId));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => Game.Logged("taskID 不一致"), 5000));
+        Game.Frames(3);
+        ResponseData bad = JsonUtility.FromJson<ResponseData>(await answer.WaitAsync(TimeSpan.FromSeconds(5)));
+        Assert.Equal("bad", bad.taskId);
+        Assert.Equal(ResultCode.FAIL, bad.resultCode);
+        Assert.Equal("参数格式错误", bad.msg);
+        Assert.Equal(ResultCode.FAIL, Rpc("AddRess").resultCode);
+    }
+
+    [Fact]
     public void GameActionsChangeThePlayerAndTheInfoFollows() {
         Game.Start();
         int gold = Number(Rpc("GetResInfo").extraInfo, "GOLD");

@@ -120,6 +120,9 @@ public class InterfaceToolTests {
         List<TRequest> list = TestService.Interface.getAll();
         Assert.Equal("改过的描述", list[0].des);
         Assert.Equal(424243, list[1].protocol);
+        Game.Type(4, "5x");
+        Assert.Equal(5, list[0].paramList[2]);
+        Assert.False(Game.Logged("FormatException"));
 
         // Clicks on the first and the second row in one pass: the first row moves down and the last
         // stays; then the top row stays and the second moves up.
@@ -174,6 +177,7 @@ public class InterfaceToolTests {
         Assert.Equal(1, Count(",P=100901,R=100,Body=PlayerDTO"));
         Assert.Equal(1, Count(",P=424242,R=404,Body=null"));
         Assert.True(Game.Shows("Label", "结果窗口里的错误"));
+        Assert.Equal("Id=1,P=2,R=100,Body=ok", new TResponse(1, 2, 100, "ok").ToString());
 
         Game.Click("停止监听");
         TestService.Base.CallProtocal(424242, new List<object>());

@@ -176,6 +176,13 @@ public class SceneTests {
         UIService.Ins.StopBlackScreen();
         Assert.Null(GameObject.Find("BlackOrLockMask"));
         Assert.False(UIService.Ins.F_BlackOrLockScreen);
+
+        // Black over a lock screen, twice: one stop clears the screen.
+        UIService.Ins.LockScreen();
+        UIService.Ins.BlackScreen();
+        UIService.Ins.BlackScreen();
+        UIService.Ins.StopBlackScreen();
+        Assert.Null(GameObject.Find("BlackOrLockMask"));
     }
 
     [Fact]

@@ -21,6 +21,20 @@ public class StartTests {
     }
 
     [Fact]
+    public void AFirstArgumentThatIsNoPortLeavesThePortToTheServer() {
+        // The test host's first argument is a flag, as an engine's can be.
+        Assert.False(int.TryParse(System.Environment.GetCommandLineArgs()[1], out _));
+        Engine.Reset();
+        TestManager.restartFlag = false;
+        ExampleScene.Build(new GameServer.GameServerStub());
+        Engine.Step();
+        Engine.Step(SGConfig.WIN_INIT_TIME + 0.1f);
+        Game.Frames();
+        Assert.NotNull(GameObject.Find("TestCenter").GetComponent<UIAutoTool>());
+        Assert.Equal(0, TestManager.portFromePy);
+    }
+
+    [Fact]
     public void TheRpcRestartReloadsTheSceneAndTheToolsComeBackAfterTheReloadTime() {
         Game.Start();
         Assert.Equal(100, Game.Rpc("{\"taskId\":\"1\",\"action\":\"AddRes\",\"protocol\":\"1104000002\",\"paramList\":\"77\"}").resultCode);

@@ -29,9 +29,9 @@ namespace TestCenter
                 string[] strs = System.Environment.GetCommandLineArgs();
                 if (strs.Length > 1)
                 {
-                    // Index 0 is the executable path. A non-numeric first argument throws, which
-                    // ends the coroutine before any helper is attached.
-                    portFromePy = System.Convert.ToInt32(strs[1]);
+                    // Index 0 is the executable path. A non-numeric first argument leaves the port
+                    // at 0, so the server picks a free port.
+                    int.TryParse(strs[1], out portFromePy);
                 }
             }
 

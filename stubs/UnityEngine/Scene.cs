@@ -179,7 +179,7 @@ namespace UnityEngine
 
         internal bool isLive => !destroyed && mEnabled && gameObject.activeInHierarchy;
 
-        /// <summary>Sends Awake once the object is active, then OnEnable/OnDisable when liveness changes.</summary>
+        /// <summary>Sends Awake once the object is active, OnEnable/OnDisable when liveness changes, OnDestroy once when destroyed after Awake.</summary>
         internal void Sync()
         {
             if (!destroyed && !awoken && gameObject.activeInHierarchy)
@@ -188,9 +188,16 @@ namespace UnityEngine
                 Engine.Send(this, "Awake");
             }
             bool now = isLive;
-            if (now == live) return;
-            live = now;
-            Engine.Send(this, now ? "OnEnable" : "OnDisable");
+            if (now != live)
+            {
+                live = now;
+                Engine.Send(this, now ? "OnEnable" : "OnDisable");
+            }
+            if (destroyed && awoken)
+            {
+                awoken = false;
+                Engine.Send(this, "OnDestroy");
+            }
         }
     }
 

@@ -22,7 +22,11 @@ namespace TestCenter.InterfaceAuto
         {
             String str;
             if (FFExtensions.IsNotNull(this.body))
-                str = this.body.ToString().Substring(25);
+            {
+                str = this.body.ToString();
+                if (str.Length > 25)
+                    str = str.Substring(25);
+            }
             else str = "null";
 
             return String.Format("Id={0},P={1},R={2},Body={3}",this.id,this.protocol,this.resultCode,str);

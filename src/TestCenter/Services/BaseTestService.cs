@@ -478,23 +478,27 @@ namespace TestCenter.Services
             else if (type == typeof(short))
             {
                 GUILayout.Label("Short", GUILayout.Width(35));
-                field = Convert.ToInt16(GUILayout.TextField(field.ToString()));
+                short value;
+                if (short.TryParse(GUILayout.TextField(field.ToString()), out value)) field = value;
             }
             else if (type == typeof(int))
             {
                 GUILayout.Label("Int", GUILayout.Width(35));
                 
-                field = Convert.ToInt32(GUILayout.TextField(field.ToString()));
+                int value;
+                if (int.TryParse(GUILayout.TextField(field.ToString()), out value)) field = value;
             }
             else if (type == typeof(long))
             {
                 GUILayout.Label("Long", GUILayout.Width(35));
-                field =  Convert.ToInt64(GUILayout.TextField(field.ToString()));
+                long value;
+                if (long.TryParse(GUILayout.TextField(field.ToString()), out value)) field = value;
             }
             else if (type == typeof(bool))
             {
                 GUILayout.Label("Bool", GUILayout.Width(35));
-                field = Convert.ToBoolean(GUILayout.TextField(field.ToString()));
+                bool value;
+                if (bool.TryParse(GUILayout.TextField(field.ToString()), out value)) field = value;
             }
             else
             {
@@ -589,7 +593,7 @@ namespace TestCenter.Services
         /// <param name="fileName"></param>
         public void SaveRequetsToFile(String fileName)
         {
-            Stream fstream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
+            using Stream fstream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
             BinaryFormatter bFormatter = new BinaryFormatter();
             bFormatter.Serialize(fstream, InterfaceService.Ins.getAll());
             fstream.Close();
@@ -606,7 +610,7 @@ namespace TestCenter.Services
         public  List<TRequest> LoadRequetsFromFile(string fileName)
         {
             List<TRequest> requestList = null;
-            Stream fstream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
+            using Stream fstream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
             BinaryFormatter bFormatter = new BinaryFormatter();
             requestList = (List<TRequest>)bFormatter.Deserialize(fstream);
             fstream.Close();

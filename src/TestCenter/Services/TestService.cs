@@ -59,8 +59,8 @@ namespace TestCenter.Services
         }
         public static void JustTest(){
             GameObject[] all = (GameObject[])Resources.FindObjectsOfTypeAll (typeof(GameObject));
-            string locator = string.Empty;
             foreach (GameObject one in all) {
+                string locator = string.Empty;
                 UnityEngine.Debug.LogWarning (one.name);
                 for(GameObject cur = one;cur.GetParent().IsNotNull();cur=cur.GetParent()){
                     locator += "_" + cur.name;

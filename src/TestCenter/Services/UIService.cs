@@ -77,6 +77,7 @@ namespace TestCenter.Services
 
         public void BlackScreen()
         {
+            StopLockScreen();
             F_BlackOrLockScreen = true;
             GameObject GO = new GameObject();
             GO.name = "BlackOrLockMask";

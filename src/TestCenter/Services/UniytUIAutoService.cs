@@ -71,7 +71,7 @@ namespace TestCenter.Services
                         ResponseData r = RPCResponseQueue.Dequeue();
                         if(r.taskId != taskId){
                             Debug.LogWarning("taskID 不一致，找到的是 " + r.taskId + " ,期望是 " + taskId);
-                            r = RPCResponseQueue.Dequeue();
+                            continue;
                         }
                         res = JsonUtility.ToJson(r);
                         break;
@@ -85,7 +85,11 @@ namespace TestCenter.Services
         {
             while (RPCRequestQueue.Count != 0) {
                 RequestData r = RPCRequestQueue.Dequeue();
-                this.GetType().GetMethod(r.action).Invoke(this, new object[]{ r });
+                try {
+                    this.GetType().GetMethod(r.action).Invoke(this, new object[]{ r });
+                } catch (Exception e) {
+                    AddRPCResponse(r, ResultCode.FAIL, e.GetBaseException().Message);
+                }
             }
         }
         #endregion
@@ -93,8 +97,10 @@ namespace TestCenter.Services
         #region Action逻辑
         private IEnumerator<Yieldable> DoInterfaceCall(RequestData r){
             
-            int protocol = Convert.ToInt32(r.protocol);
+            int protocol;
             List<object> paramList = new List<object> ();
+            try {
+            protocol = Convert.ToInt32(r.protocol);
             if (r.paramList.IsNotBlank()) {
 
                  
@@ -124,6 +130,10 @@ namespace TestCenter.Services
                     }
                 }
 
+            }
+            } catch (Exception e) {
+                AddRPCResponse (r, ResultCode.FAIL, e.Message);
+                yield break;
             }
 
             ServerResult result = TestCenter.Services.TestService.Base.CallProtocal(protocol,paramList);
@@ -404,6 +414,7 @@ namespace TestCenter.Services
                     testPort = TestManager.portFromePy;
                 } catch (Exception e) {
                     Debug.LogError (e);
+                    return;
                 }
             } else if (testPort == 0) {
                 for (int i = 8086; i <= 9000; i++) {

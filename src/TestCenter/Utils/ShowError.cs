@@ -105,6 +105,11 @@ namespace TestCenter.Utils
 
         }
 
+        void OnDestroy()
+        {
+            Application.logMessageReceived -= HandleLog;
+        }
+
         void HandleLog(string log, string trace, LogType type)
         {
             if (type.Equals(LogType.Error) || type.Equals(LogType.Exception))
