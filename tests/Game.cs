@@ -27,10 +27,10 @@ public static class Game {
         Application.logMessageReceived += (log, trace, type) => { lock (Logs) { Logs.Add(log); } };
     }
 
-    /// <summary>Builds the scene on a fresh server; Android, so the test host's command line is not read as a port.</summary>
-    public static void Start(bool attachTools = true) {
+    /// <summary>Builds the scene on a fresh server; Android unless told, so the test host's command line is not read as a port.</summary>
+    public static void Start(bool attachTools = true, RuntimePlatform platform = RuntimePlatform.Android) {
         Engine.Reset();
-        Application.platform = RuntimePlatform.Android;
+        Application.platform = platform;
         TestManager.restartFlag = false;
         UIService.Ins.CloseAll();
         UIService.Ins.StopLockScreen();

@@ -24,10 +24,7 @@ public class StartTests {
     public void AFirstArgumentThatIsNoPortLeavesThePortToTheServer() {
         // The test host's first argument is a flag, as an engine's can be.
         Assert.False(int.TryParse(System.Environment.GetCommandLineArgs()[1], out _));
-        Engine.Reset();
-        TestManager.restartFlag = false;
-        ExampleScene.Build(new GameServer.GameServerStub());
-        Engine.Step();
+        Game.Start(attachTools: false, platform: RuntimePlatform.WindowsPlayer);
         Engine.Step(SGConfig.WIN_INIT_TIME + 0.1f);
         Game.Frames();
         Assert.NotNull(GameObject.Find("TestCenter").GetComponent<UIAutoTool>());
