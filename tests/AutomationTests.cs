@@ -173,7 +173,7 @@ public class AutomationTests {
             string caseFile = Path.Combine(dir, "case.dat");
             InterfaceService.Ins.Clear();
             InterfaceService.Ins.Add(new TRequest(100901, new List<object> { 1060000000, 1, 2 }));
-            CaseLibService.Ins.SaveRequetsToFile(caseFile);
+            CaseLibService.Ins.SaveRequestsToFile(caseFile);
             InterfaceService.Ins.Clear();
             int exp = Number(Rpc("GetPlayerInfo").extraInfo, "EXP");
             Assert.Equal(100, Rpc("RunRequestFile", "3", paramList: caseFile).resultCode);

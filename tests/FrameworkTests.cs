@@ -78,7 +78,7 @@ public class FrameworkTests {
         var service = new BaseTestService();
         service.Float("注入");
         Assert.True(Game.Logged("注入"));
-        Assert.True(service.CallProtocal(GameInfo.LOGIN, new List<object>()).Succeed);
+        Assert.True(service.CallProtocol(GameInfo.LOGIN, new List<object>()).Succeed);
         Assert.Matches(@"^EXP,\d+\|$", service.GetPlayerInfo());
 
         var injector = new Injector();

@@ -39,8 +39,8 @@ public class InterfaceToolTests {
         Fresh();
         Game.Click("接口工具");
         Game.Click("录制");
-        TestService.Base.CallProtocal(GameInfo.HEARTBEAT, new List<object>());
-        TestService.Base.CallProtocal(GameInfo.SYNC_VIEW, new List<object>());
+        TestService.Base.CallProtocol(GameInfo.HEARTBEAT, new List<object>());
+        TestService.Base.CallProtocol(GameInfo.SYNC_VIEW, new List<object>());
         Game.Click("停止");
         Assert.True(Game.Shows("Window", "接口测试工具") && Game.Shows("Window", "测试结果"));
         Assert.Equal(2, TestService.Request.CountNum());
@@ -171,7 +171,7 @@ public class InterfaceToolTests {
         Game.Click("锁定");
         Game.Click("监听返回");
         TestService.Base.AddRes(EXP, 1);
-        TestService.Base.CallProtocal(424242, new List<object>());
+        TestService.Base.CallProtocol(424242, new List<object>());
         Debug.LogError("结果窗口里的错误");
         Game.Frames();
         Assert.Equal(1, Count(",P=100901,R=100,Body=PlayerDTO"));
@@ -180,7 +180,7 @@ public class InterfaceToolTests {
         Assert.Equal("Id=1,P=2,R=100,Body=ok", new TResponse(1, 2, 100, "ok").ToString());
 
         Game.Click("停止监听");
-        TestService.Base.CallProtocal(424242, new List<object>());
+        TestService.Base.CallProtocol(424242, new List<object>());
         Debug.LogError("没有监听的错误");
         Game.Frames();
         Assert.Equal(1, Count(",P=424242,"));
@@ -225,10 +225,10 @@ public class InterfaceToolTests {
             Assert.True(Game.Shows("Window", "确认框") && Game.Shows("Label", file));
             Game.Click("取消返回");
             Assert.False(Game.Shows("Window", "确认框"));
-            Assert.Equal(2, TestService.caseLib.LoadRequetsFromFile(file).Count);
+            Assert.Equal(2, TestService.caseLib.LoadRequestsFromFile(file).Count);
             Game.Click("覆盖");
             Game.Click("确认覆盖");
-            Assert.Empty(TestService.caseLib.LoadRequetsFromFile(file));
+            Assert.Empty(TestService.caseLib.LoadRequestsFromFile(file));
         } finally {
             Directory.Delete(dir, true);
         }

@@ -28,7 +28,7 @@ public class StartTests {
         Engine.Step(SGConfig.WIN_INIT_TIME + 0.1f);
         Game.Frames();
         Assert.NotNull(GameObject.Find("TestCenter").GetComponent<UIAutoTool>());
-        Assert.Equal(0, TestManager.portFromePy);
+        Assert.Equal(0, TestManager.portFromPy);
     }
 
     [Fact]
@@ -41,7 +41,7 @@ public class StartTests {
         GameObject center = GameObject.Find("TestCenter");
         Assert.Null(center.GetComponent<UIAutoTool>());
         Assert.False(Game.Shows("Button", "测试工具"));
-        Engine.Step(SGConfig.RELOAD_INIT_TINME - 1);
+        Engine.Step(SGConfig.RELOAD_INIT_TIME - 1);
         Assert.Null(center.GetComponent<UIAutoTool>());
         Engine.Step(1.1f);
         Game.Frames();

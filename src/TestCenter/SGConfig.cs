@@ -10,6 +10,6 @@ namespace TestCenter {
 
         public static int WIN_INIT_TIME = 6;
 
-        public static int RELOAD_INIT_TINME = 8;
+        public static int RELOAD_INIT_TIME = 8;
     }
 }

@@ -14,7 +14,7 @@ namespace TestCenter
         /// <summary>
         /// python给的端口
         /// </summary>
-        public static int portFromePy;
+        public static int portFromPy;
 
         private IEnumerator Init()
         {
@@ -31,14 +31,14 @@ namespace TestCenter
                 {
                     // Index 0 is the executable path. A non-numeric first argument leaves the port
                     // at 0, so the server picks a free port.
-                    int.TryParse(strs[1], out portFromePy);
+                    int.TryParse(strs[1], out portFromPy);
                 }
             }
 
             // Checked last so that the reload delay overrides both platform delays.
             if (restartFlag)
             {
-                initTime = SGConfig.RELOAD_INIT_TINME;
+                initTime = SGConfig.RELOAD_INIT_TIME;
             }
 
             yield return new WaitForSeconds(initTime);

@@ -140,7 +140,7 @@ namespace TestCenter.Services
         {
             try
             {
-                List<TRequest> requestList = CaseLibService.Ins.LoadRequetsFromFile(filePath);
+                List<TRequest> requestList = CaseLibService.Ins.LoadRequestsFromFile(filePath);
                 var time = Convert.ToInt32(repeatTime);
                 this._SendAll(time, requestList).RunAsJob();
             }
@@ -213,7 +213,7 @@ namespace TestCenter.Services
                     throw new Exception("参数格式错误");
                 }
             }
-            CallProtocal(protocol, paramsList);
+            CallProtocol(protocol, paramsList);
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace TestCenter.Services
         /// <param name="protocol"></param>
         /// <param name="paramList"></param>
         /// <returns></returns>
-        public ServerService.ServerResult CallProtocal(int protocol , List<object>paramList)
+        public ServerService.ServerResult CallProtocol(int protocol , List<object>paramList)
         {
            return mServerService.Send(protocol, paramList);
         }
@@ -241,7 +241,7 @@ namespace TestCenter.Services
             return sb.ToString();
         }
 
-        public string GeResMax(ResourcesType t)
+        public string GetResMax(ResourcesType t)
         {
             return Ins.mResourcesService.GetResource(t).MaxNumber.ToString();
         }
@@ -591,7 +591,7 @@ namespace TestCenter.Services
         /// 将所有的请求保存到某个文件
         /// </summary>
         /// <param name="fileName"></param>
-        public void SaveRequetsToFile(String fileName)
+        public void SaveRequestsToFile(String fileName)
         {
             using Stream fstream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
             BinaryFormatter bFormatter = new BinaryFormatter();
@@ -607,7 +607,7 @@ namespace TestCenter.Services
         /// <param name="fileName"></param>
         /// <returns></returns>
         
-        public  List<TRequest> LoadRequetsFromFile(string fileName)
+        public  List<TRequest> LoadRequestsFromFile(string fileName)
         {
             List<TRequest> requestList = null;
             using Stream fstream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
@@ -627,7 +627,7 @@ namespace TestCenter.Services
             var requestList = new List<TRequest>();
             foreach (var v in GetCaseFiles())
             {
-                requestList.AddRange(LoadRequetsFromFile(v));
+                requestList.AddRange(LoadRequestsFromFile(v));
             }
             InterfaceService.Ins.ResetFrom(requestList);
             Debug.LogWarning("成功加载全部文件");

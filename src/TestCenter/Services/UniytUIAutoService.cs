@@ -43,7 +43,7 @@ namespace TestCenter.Services
             return runningFlag;
         }
 
-        public bool HasHighlightOjb(){
+        public bool HasHighlightObj(){
             return highlightObj != null;
         }
 
@@ -136,7 +136,7 @@ namespace TestCenter.Services
                 yield break;
             }
 
-            ServerResult result = TestCenter.Services.TestService.Base.CallProtocal(protocol,paramList);
+            ServerResult result = TestCenter.Services.TestService.Base.CallProtocol(protocol,paramList);
             yield return result;
             Debug.LogWarning (result);
             Debug.LogWarning (result.Succeed + "");
@@ -345,7 +345,7 @@ namespace TestCenter.Services
                 try{
                     foreach (string s in strs) {
 
-                        if (IsNumberic (s)) {
+                        if (IsNumeric (s)) {
                             int position = Convert.ToInt32 (s);
                             if (position >= 0) {
 
@@ -389,7 +389,7 @@ namespace TestCenter.Services
             return res;
         }
 
-        public bool IsNumberic(string message)
+        public bool IsNumeric(string message)
         {
             try  
             {  
@@ -405,13 +405,13 @@ namespace TestCenter.Services
 
         #region 启动相关Service
 
-        public void StartAtuoServer()
+        public void StartAutoServer()
         {
-            if (TestManager.portFromePy > 0) {
+            if (TestManager.portFromPy > 0) {
                 try {
-                    listener = new TcpListener(TestManager.portFromePy);
+                    listener = new TcpListener(TestManager.portFromPy);
                     listener.Start();
-                    testPort = TestManager.portFromePy;
+                    testPort = TestManager.portFromPy;
                 } catch (Exception e) {
                     Debug.LogError (e);
                     return;

@@ -116,7 +116,7 @@ namespace TestCenter.Utils
             }
             if (TestService.UI.Auto.isOpening())
             {
-                TestService.UI.Auto.UIRect= GUI.Window(1, TestService.UI.Auto.UIRect, AtuoWindowFunc, "接口自动化", SGTestGUIStyle.window);
+                TestService.UI.Auto.UIRect= GUI.Window(1, TestService.UI.Auto.UIRect, AutoWindowFunc, "接口自动化", SGTestGUIStyle.window);
             }
             if (TestService.UI.Result.isOpening())
             {
@@ -270,12 +270,12 @@ namespace TestCenter.Utils
                 {
                     // Load replaces the whole interface list with the file's requests. Append,
                     // below, adds them to what is already there.
-                    TestService.Interface.ResetFrom(TestService.caseLib.LoadRequetsFromFile(item));
+                    TestService.Interface.ResetFrom(TestService.caseLib.LoadRequestsFromFile(item));
                     TestService.LogWarning("成功加载");
                 }
                 if (GUILayout.Button("追加", GUILayout.MaxWidth(50)))
                 {
-                    TestService.Interface.Extend(TestService.caseLib.LoadRequetsFromFile(item));
+                    TestService.Interface.Extend(TestService.caseLib.LoadRequestsFromFile(item));
                     TestService.LogWarning("成功追加");
                 }
                 GUILayout.EndHorizontal();
@@ -302,7 +302,7 @@ namespace TestCenter.Utils
             {
                 // Unlike the overwrite buttons above, this saves at once with no confirmation
                 // step.
-                TestService.caseLib.SaveRequetsToFile(TestService.UI.Confirm.newFile);
+                TestService.caseLib.SaveRequestsToFile(TestService.UI.Confirm.newFile);
             }
             if (GUILayout.Button("关闭"))
             {
@@ -502,7 +502,7 @@ namespace TestCenter.Utils
             SGTestGUILayout.EndArea();
         }
 
-        void AtuoWindowFunc(int windowID)
+        void AutoWindowFunc(int windowID)
         {
 
             GUI.DragWindow(new Rect(0, 0, TestService.UI.Auto.UIRect.width / 2, 30));
@@ -694,7 +694,7 @@ namespace TestCenter.Utils
             GUILayout.BeginHorizontal();
             if(GUILayout.Button("确认覆盖"))
             {
-                TestService.caseLib.SaveRequetsToFile(TestService.UI.Confirm.fileName);
+                TestService.caseLib.SaveRequestsToFile(TestService.UI.Confirm.fileName);
                 TestService.UI.Confirm.Close();
             }
             if(GUILayout.Button("取消返回"))

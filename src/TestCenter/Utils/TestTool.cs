@@ -43,11 +43,11 @@ namespace TestCenter.Utils {
                 // The builder is reused each GUI pass; resetting the length avoids a new
                 // allocation per repaint.
                 sb.Length = 0;
-                sb.Append(string.Format("金币：{0}\n", TestCenter.Services.TestService.Base.GeResMax(Assets.Src.SG.Server.Enum.ResourcesType.GOLD)));
-                sb.Append(string.Format("铁矿：{0}\n", TestCenter.Services.TestService.Base.GeResMax(Assets.Src.SG.Server.Enum.ResourcesType.IRON)));
-                sb.Append(string.Format("木材：{0}\n", TestCenter.Services.TestService.Base.GeResMax(Assets.Src.SG.Server.Enum.ResourcesType.WOOD)));
-                sb.Append(string.Format("粮食：{0}\n", TestCenter.Services.TestService.Base.GeResMax(Assets.Src.SG.Server.Enum.ResourcesType.FOOD)));
-                sb.Append(string.Format("银矿：{0}\n", TestCenter.Services.TestService.Base.GeResMax(Assets.Src.SG.Server.Enum.ResourcesType.SILVER)));
+                sb.Append(string.Format("金币：{0}\n", TestCenter.Services.TestService.Base.GetResMax(Assets.Src.SG.Server.Enum.ResourcesType.GOLD)));
+                sb.Append(string.Format("铁矿：{0}\n", TestCenter.Services.TestService.Base.GetResMax(Assets.Src.SG.Server.Enum.ResourcesType.IRON)));
+                sb.Append(string.Format("木材：{0}\n", TestCenter.Services.TestService.Base.GetResMax(Assets.Src.SG.Server.Enum.ResourcesType.WOOD)));
+                sb.Append(string.Format("粮食：{0}\n", TestCenter.Services.TestService.Base.GetResMax(Assets.Src.SG.Server.Enum.ResourcesType.FOOD)));
+                sb.Append(string.Format("银矿：{0}\n", TestCenter.Services.TestService.Base.GetResMax(Assets.Src.SG.Server.Enum.ResourcesType.SILVER)));
                 GUI.Label(new Rect(10 * SGTestGUIStyle.scale, 650 * SGTestGUIStyle.scale, 100 * SGTestGUIStyle.scale, 200 * SGTestGUIStyle.scale), sb.ToString(), SGTestGUIStyle.redFont);
             }
 

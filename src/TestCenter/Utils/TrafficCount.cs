@@ -22,8 +22,8 @@ namespace TestCenter.Utils {
             Flag = true;
             FF.Event.Event<ServerService, Request> requestEvent = EventHelper.Ins.Get<SystemEventGroup>().onRequest;
             // Handlers are built once and cached, so each start adds the same delegate instances.
-            if (ech == null) {
-                ech = (ss, req) => {
+            if (requestHandler == null) {
+                requestHandler = (ss, req) => {
                     // Requests with protocol -1 are skipped, and so are responses with -1 below.
                     if (req.Protocol != -1) {
                         string paramStr = "[";
@@ -40,24 +40,24 @@ namespace TestCenter.Utils {
                     }
                 };
             }
-            requestEvent.AddHandler(ech, 0, false);
+            requestEvent.AddHandler(requestHandler, 0, false);
             FF.Event.Event<ServerService, Response> responseEvent = EventHelper.Ins.Get<SystemEventGroup>().onResponse;
-            if (eci == null) {
-                eci = (ss, resp) => {
+            if (responseHandler == null) {
+                responseHandler = (ss, resp) => {
                     if (resp.Protocol != -1) {
                         Add(resp.Protocol + "结束");
                     }
                 };
             }
-            responseEvent.AddHandler(eci, 0, false);
+            responseEvent.AddHandler(responseHandler, 0, false);
         }
-        static Handler<ServerService, Request> ech;
-        static Handler<ServerService, Response> eci;
+        static Handler<ServerService, Request> requestHandler;
+        static Handler<ServerService, Response> responseHandler;
         public static void StopRecord() {
             Flag = false;
             // Removes only the two handlers added by StartRecord.
-            EventHelper.Ins.Get<SystemEventGroup>().onRequest.RemoveHandler(ech);
-            EventHelper.Ins.Get<SystemEventGroup>().onResponse.RemoveHandler(eci);
+            EventHelper.Ins.Get<SystemEventGroup>().onRequest.RemoveHandler(requestHandler);
+            EventHelper.Ins.Get<SystemEventGroup>().onResponse.RemoveHandler(responseHandler);
         }
 
         public static void WriteToFile(string filePath) {

@@ -18,7 +18,7 @@ namespace TestCenter.Utils
             // button below.
             if (SGConfig.AUTO_START_TEST_SERVER)
             {
-                UniytUIAutoService.Ins.StartAtuoServer();
+                UniytUIAutoService.Ins.StartAutoServer();
             }
         }
 
@@ -31,7 +31,7 @@ namespace TestCenter.Utils
         {
             // Pending RPC requests are handled on the GUI pass, so they run on the main thread.
             TestService.UIAuto.RunRPCRequest();
-            if (TestService.UIAuto.HasHighlightOjb())
+            if (TestService.UIAuto.HasHighlightObj())
             {
                 // A new highlight coroutine is started on every GUI pass while a highlighted
                 // object is reported.
@@ -42,7 +42,7 @@ namespace TestCenter.Utils
             {
                 if (GUI.Button(new Rect(0, Screen.height / 2 + 100 * SGTestGUIStyle.scale, 80 * SGTestGUIStyle.scale, 30 * SGTestGUIStyle.scale), "启动服务", SGTestGUIStyle.button))
                 {
-                    UniytUIAutoService.Ins.StartAtuoServer();
+                    UniytUIAutoService.Ins.StartAutoServer();
                 }
             }
             else
