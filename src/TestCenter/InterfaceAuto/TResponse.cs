@@ -6,7 +6,7 @@ namespace TestCenter.InterfaceAuto
     {
         public int id;
         public int protocol;
-        //0 成功
+        //100 成功
         public int resultCode;
         public object body;
 

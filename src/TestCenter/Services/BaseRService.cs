@@ -30,8 +30,7 @@ namespace TestCenter.Services
         //判断是否记录
         public bool isRecording()
         {
-            bool flag = true;
-            return F_Record == flag;
+            return F_Record;
         }
 
         /// <summary>

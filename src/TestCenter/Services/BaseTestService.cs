@@ -26,6 +26,7 @@ using System.Text;
 using Assets.Src.SG.M.MCommon;
 using Assets.Src.SG.M.MGrow;
 using TestCenter.InterfaceAuto;
+using TestCenter.UIAuto;
 namespace TestCenter.Services
 {
     /// <summary>
@@ -102,7 +103,7 @@ namespace TestCenter.Services
                   yield return getPlacesResult;
                   if (getPlacesResult.Succeed)
                   {
-                      var placesList = getPlacesResult.Response.GetBody<PlaceListDTO>() as PlaceListDTO;
+                      var placesList = getPlacesResult.Response.GetBody<PlaceListDTO>();
 
                       var sb = new System.Text.StringBuilder();
 
@@ -146,12 +147,12 @@ namespace TestCenter.Services
             }
             catch(Exception ex)
             {
-                resultCode = -1;
+                resultCode = ResultCode.FAIL;
                 return ex.ToString();
             }
 
 
-            resultCode = 100;
+            resultCode = ResultCode.SUCCESS;
             return "Finish";
         }
 
@@ -396,7 +397,7 @@ namespace TestCenter.Services
         {
             foreach (var v in requestList)
             {
-                 var r = Ins.mServerService.Send(v.protocol, v.paramList);
+                 Ins.mServerService.Send(v.protocol, v.paramList);
                  yield return null;
             }
             MsgCenter.AddMsg("本轮执行完毕");
@@ -457,8 +458,7 @@ namespace TestCenter.Services
         public static string GetTimeStamp()
         {
             var utc = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds;
-            var tick = Convert.ToInt64(utc).ToString();
-            return tick;
+            return Convert.ToInt64(utc).ToString();
         }
 
         /// <summary>

@@ -24,14 +24,12 @@ namespace TestCenter.Services
 
         public bool isOpening()
         {
-            bool a = true;
-            return F_UIShow == a;
+            return F_UIShow;
         }
 
         public bool isFullScreen()
         {
-            bool a = true;
-            return F_FullScreen == a;
+            return F_FullScreen;
         }
 
         public void Close()

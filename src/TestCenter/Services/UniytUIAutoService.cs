@@ -9,6 +9,7 @@ using TestCenter.UIAuto;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Assets.Src.SG;
+using Assets.Src.SG.System;
 using static Assets.Src.SG.System.ServerService;
 
 
@@ -144,7 +145,7 @@ namespace TestCenter.Services
 
             if (result.Succeed) {
                 int code = result.Response.ResultCode;
-                if (code != 100) {
+                if (code != Response.SUCCESS) {
                     AddRPCResponse (r,ResultCode.FAIL,String.Format ("result code is {0}",code));
                 } else {
                     string dtoData = JsonUtility.ToJson (result.Response.Body);
@@ -312,7 +313,7 @@ namespace TestCenter.Services
             Vector2 posAndroid = RectTransformUtility.WorldToScreenPoint (canvas.worldCamera,rectTransform.position);
             Vector2 pivot = rectTransform.pivot;
 
-            CanvasScaler cs = GameObject.Find("Canvas").gameObject.GetComponent<CanvasScaler>();
+            CanvasScaler cs = GameObject.Find("Canvas").GetComponent<CanvasScaler>();
             float cwidth = cs.referenceResolution.x;
             float cheight = cs.referenceResolution.y;
 
@@ -321,8 +322,7 @@ namespace TestCenter.Services
 
             Vector2 leftBtmPosAndroid = new Vector2(posAndroid.x - rectTransform.rect.width * w * pivot.x,posAndroid.y - rectTransform.rect.height * h * pivot.y);
             Vector2 CenterPosAndroid = new Vector2 (leftBtmPosAndroid.x + rectTransform.rect.width * w * 0.5f,leftBtmPosAndroid.y + rectTransform.rect.height * h * 0.5f);
-            Vector2 CenterPostAndroid1 = new Vector2 (CenterPosAndroid.x,Screen.height - CenterPosAndroid.y);
-            return CenterPostAndroid1;
+            return new Vector2 (CenterPosAndroid.x,Screen.height - CenterPosAndroid.y);
         }
 
         public GameObject _Find(RequestData r)

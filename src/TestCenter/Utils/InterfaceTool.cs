@@ -200,7 +200,7 @@ namespace TestCenter.Utils
                 {
                     // A result code of 100 is drawn in the normal label style. Any other code is
                     // drawn red as a failure.
-                    if ((item as TResponse).resultCode != 100)
+                    if (item.resultCode != Response.SUCCESS)
                         GUILayout.Label(item.ToString(), SGTestGUIStyle.redFont);
                     else
                         GUILayout.Label(item.ToString(), SGTestGUIStyle.label);

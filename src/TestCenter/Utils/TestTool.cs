@@ -170,7 +170,7 @@ namespace TestCenter.Utils {
                     form.AddField("error_log", TestCenter.Services.LogData.errorLog);
                     form.AddField("error_trace", TestCenter.Services.LogData.errorTrace);
                     string url = "http://" + webTarget + ":5000/toolkit/submit_error";
-                    WWW www = new WWW(url, form);
+                    new WWW(url, form);
                 }
             }
             GUILayout.Label(string.Empty, GUILayout.MinHeight(10 * SGTestGUIStyle.scale));
